@@ -1,0 +1,8 @@
+using System.Xml;
+
+public class OnlineMapsXMLNamespaceManager : XmlNamespaceManager
+{
+    public OnlineMapsXMLNamespaceManager(XmlNameTable table) : base(table)
+    {
+    }
+}
