@@ -344,7 +344,7 @@ public class MarkerSpawnMap : MonoBehaviour
         // in latitude, measured from the map centre rather than the raw GPS reading.
         if (System.Math.Abs(starlon - endlon) <= 0.0003 && System.Math.Abs(starlat - endlat) <= 0.0003)
         {
-            if (errorImage.gameObject.activeSelf && error.text == "Nalazite se predaleko od odabrane pive.") { errorImage.gameObject.SetActive(false); error.text = ""; }
+            if (errorImage.gameObject.activeSelf && error.text == "Nalazite se predaleko od odabranog objekta.") { errorImage.gameObject.SetActive(false); error.text = ""; }
             // The collect scene reads the selected marker from these PlayerPrefs keys.
             PlayerPrefs.SetInt("markerScore", markerCustomData.prefabScore);
             PlayerPrefs.SetInt("markerID", markerCustomData.id);

@@ -48,8 +48,10 @@ public class MapTests
     public void The_map_follows_the_player_and_reloads_the_markers_50_m_away()
     {
         using var game = Game.OnMap();
-        Assert.NotNull(Marker(101).instance.GetComponent<MarkerBounce0>());
-        Assert.Null(Marker(102).instance.GetComponent<MarkerBounce0>());
+        float y = Marker(101).instance.transform.position.y;
+        game.Run("wait 0.1");
+        Assert.NotEqual(y, Marker(101).instance.transform.position.y);
+        Assert.Equal(30, Marker(102).instance.transform.position.y);
         game.Run("gps 18.41315 43.85635", "wait 0.1");
         Assert.Equal(18.41315f, OnlineMaps.instance.position.x);
         Assert.Equal(1, MarkerLoads(game));
