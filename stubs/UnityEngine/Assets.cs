@@ -10,8 +10,8 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; set; }
+        public int height { get; set; }
     }
 
     public class Texture2D : Texture
@@ -21,11 +21,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, name = texture.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name };
     }
 
     public struct WebCamDevice
