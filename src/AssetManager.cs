@@ -116,7 +116,7 @@ public class AssetManager : MonoBehaviour
         }
 
         Debug.Log("progress :" + www.progress);
-        UnityEngine.Object[] assets = www.assetBundle.LoadAllAssets();
+        UnityEngine.Object[] assets = www.assetBundle == null ? new UnityEngine.Object[0] : www.assetBundle.LoadAllAssets();
         Debug.Log("ASSETI:"+ assets.ToString());
         publicModeli = assets;
         foreach (var item in assets)
@@ -166,7 +166,7 @@ public class AssetManager : MonoBehaviour
             }
 
         }
-        UnityEngine.Object[] assets = www.assetBundle.LoadAllAssets();
+        UnityEngine.Object[] assets = www.assetBundle == null ? new UnityEngine.Object[0] : www.assetBundle.LoadAllAssets();
         publicMaterijali = assets;
         foreach (var item in assets)
         {

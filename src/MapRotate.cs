@@ -38,7 +38,7 @@ public class MapRotate : MonoBehaviour
                 
                 main.transform.RotateAround(player.transform.position, Vector3.up, xAngle);
  
-                main.transform.RotateAround(player.transform.position, Vector3.up, yAngle); 
+                main.transform.RotateAround(player.transform.position, main.transform.right, yAngle); 
             }
         }
 

@@ -59,9 +59,9 @@ public class MenuPanelScript : MonoBehaviour
 
         yield return wwwTeks;
 
-        // An empty response is treated as a failed download, and that button never gets a click
+        // A request error or an empty response is treated as a failed download, and that button never gets a click
         // handler.
-        if (string.IsNullOrEmpty(wwwTeks.text))
+        if (!string.IsNullOrEmpty(wwwTeks.error) || string.IsNullOrEmpty(wwwTeks.text))
             Debug.Log("Download failed");
         else
         {
@@ -75,6 +75,7 @@ public class MenuPanelScript : MonoBehaviour
             slikaInstanca[index].GetComponent<Button>().onClick.AddListener(delegate { ChangeModel(modelsId[index]); });
             ucitaneSlike[index] = true;
         }
+        wwwTeks.Dispose();
     }
 
     public void ChangeModel(string modelID)

@@ -1,6 +1,7 @@
 using UnityEngine;
 using SimpleJSON;
 using System;
+using System.Globalization;
 using System.Net;
 using System.Text;
 using UnityEngine.UI;
@@ -9,12 +10,16 @@ using UnityEngine.UI;
 public class Prijenos : MonoBehaviour {
 
 	public static string selectedModelID ="3372";
-	public Prijenos prijenos;
+	public static Prijenos prijenos;
 
 	string gameToken;
 
 	public string GameToken {
 		get {
+			//Token pohranjen u pamt se ucitava pri prvom citanju, jer ga engine ne da citati u konstruktoru
+			if (gameToken == null && PlayerPrefs.HasKey("gameToken")) {
+				gameToken = PlayerPrefs.GetString("gameToken");
+			}
 			return gameToken;
 		}
 		set {
@@ -22,26 +27,19 @@ public class Prijenos : MonoBehaviour {
 		}
 	}
 
-	public string resourceURL_Register = "http://scores.example/promo/register";
-	public string resourceURL_Login = "http://scores.example/promo/login";
-	public string resourceURL_Me = "http://scores.example/promo/me";
-	public string resourceURL_MyScore ="http://scores.example/promo/me/score";
-	public string resourceURL_Markers = "http://scores.example/promo/items";
-	public string resourceURL_collectMarker = "http://scores.example/promo/userItem";
-	public string resourceURL_scoreboardWeekly = "http://scores.example/promo/pub/weekly/";
-	public string resourceURL_scoreboardDaily = "http://scores.example/promo/pub/daily/";
-	public string resourceURL_scoreboardAllTime = "http://scores.example/promo/pub/monthly/";
-	public string resourceURL_modeli = "http://scores.example/promo/models";
-	public string resourceURL_linkovi ="http://scores.example/promo/link";
-	public string resourceURL_najbliziTrofej = "http://scores.example/promo/me/near";
-    public string resourceURL_bundleVersion = "http://scores.example/promo/configuration/BUNDLE_ID";
-
-    //Inicijalizirati  token   koji je pohranjen u	    pamt
-    public Prijenos() {
-		if(PlayerPrefs.HasKey("gameToken")) {
-			GameToken = PlayerPrefs.GetString("gameToken");
-		}
-	}
+	public string resourceURL_Register = "https://scores.example/promo/register";
+	public string resourceURL_Login = "https://scores.example/promo/login";
+	public string resourceURL_Me = "https://scores.example/promo/me";
+	public string resourceURL_MyScore ="https://scores.example/promo/me/score";
+	public string resourceURL_Markers = "https://scores.example/promo/items";
+	public string resourceURL_collectMarker = "https://scores.example/promo/userItem";
+	public string resourceURL_scoreboardWeekly = "https://scores.example/promo/pub/weekly/";
+	public string resourceURL_scoreboardDaily = "https://scores.example/promo/pub/daily/";
+	public string resourceURL_scoreboardAllTime = "https://scores.example/promo/pub/monthly/";
+	public string resourceURL_modeli = "https://scores.example/promo/models";
+	public string resourceURL_linkovi ="https://scores.example/promo/link";
+	public string resourceURL_najbliziTrofej = "https://scores.example/promo/me/near";
+    public string resourceURL_bundleVersion = "https://scores.example/promo/configuration/BUNDLE_ID";
 
     public static string TimeStamp() {
         long ticks = (long)(DateTime.Now.ToUniversalTime() - new DateTime(1970,01,01)).TotalMilliseconds;
@@ -120,7 +118,7 @@ public class Prijenos : MonoBehaviour {
 
 	public string GetMarkers(float lon, float lat, double radius) 
 	{
-			string markersUrl = resourceURL_Markers + "?lat=" + lat + "&lng="+ lon + "&radius=" + radius;
+			string markersUrl = resourceURL_Markers + "?lat=" + lat.ToString(CultureInfo.InvariantCulture) + "&lng="+ lon.ToString(CultureInfo.InvariantCulture) + "&radius=" + radius.ToString(CultureInfo.InvariantCulture);
 		
 			string vratiServer = GET_Markers (markersUrl, GameToken);
 			Debug.Log (vratiServer);
@@ -160,7 +158,7 @@ public class Prijenos : MonoBehaviour {
     public string GetNajbliziTrofej(float lon, float lat, double radius)
     { 
 
-		string trofejUrl = resourceURL_najbliziTrofej + "?lat=" + lat + "&lng=" + lon + "&radius=" + radius;
+		string trofejUrl = resourceURL_najbliziTrofej + "?lat=" + lat.ToString(CultureInfo.InvariantCulture) + "&lng=" + lon.ToString(CultureInfo.InvariantCulture) + "&radius=" + radius.ToString(CultureInfo.InvariantCulture);
         string vratiServer = GET_NajbliziTrofej(trofejUrl, GameToken);
         Debug.Log("noooooooooooooooooooooooo" + vratiServer);
         JSONNode node = JSON.Parse(vratiServer);
@@ -352,17 +350,18 @@ public class Prijenos : MonoBehaviour {
 
 	private string POST_CollectMarker(string url, string gameToken) 
 	{
-		WebClient wb = new WebClient ();
-		wb.Encoding = Encoding.UTF8;
-		wb.Headers [HttpRequestHeader.ContentType] = "application/json";
-		wb.Headers.Add ("authorization", gameToken);
+		using (WebClient wb = new WebClient ())
+		{
+			wb.Encoding = Encoding.UTF8;
+			wb.Headers [HttpRequestHeader.ContentType] = "application/json";
+			wb.Headers.Add ("authorization", gameToken);
 
-		string temp = "{";
-		string temp2 = "}";
+			string temp = "{";
+			string temp2 = "}";
 
-		string parametri = String.Format("{2} \"userAccount\": {2} \"id\": {0} {3},  \"item\": {2} \"id\": {1} {3} {3}",PlayerPrefs.GetInt("playerID"), PlayerPrefs.GetInt("markerID"),temp,temp2);
-		return wb.UploadString (url, "POST", parametri);
-		
+			string parametri = String.Format("{2} \"userAccount\": {2} \"id\": {0} {3},  \"item\": {2} \"id\": {1} {3} {3}",PlayerPrefs.GetInt("playerID"), PlayerPrefs.GetInt("markerID"),temp,temp2);
+			return wb.UploadString (url, "POST", parametri);
+		}
 	}
 
 	private string GET_weeklyScoreboard(string url,string gameToken) 

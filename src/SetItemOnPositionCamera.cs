@@ -73,7 +73,10 @@ public class SetItemOnPositionCamera : MonoBehaviour {
             backButton.gameObject.SetActive(false);
             // Fades from the zero alpha set above over fadeDuration, ignoring time scale.
             FadeIn();
-            cube.SetActive(false);
+            // A flag left from an earlier run can be read before the delayed spawn has made cube.
+            if (cube != null) {
+                cube.SetActive(false);
+            }
         }
     }
 

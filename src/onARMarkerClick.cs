@@ -10,9 +10,6 @@ public class onARMarkerClick : MonoBehaviour
         Debug.Log("radi---------------------");
         if (Input.touchCount > 0)
         {
-            // Any touch reloads scene 2 before the hit test below.
-            PlayerPrefs.SetInt("activeScene", 2);
-            LoadingScreenManager.LoadScene(2);
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
                 RaycastHit Hit;
@@ -26,6 +23,9 @@ public class onARMarkerClick : MonoBehaviour
                     prijenos.CollectItem();
                     prijenos.GetMyScore();
                     PlayerPrefs.SetInt("itemCollected", 1);
+                    // A collecting touch goes on to scene 2, which shows the collected item's points.
+                    PlayerPrefs.SetInt("activeScene", 2);
+                    LoadingScreenManager.LoadScene(2);
                 }
             }
 

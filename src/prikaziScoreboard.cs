@@ -41,7 +41,7 @@ public class prikaziScoreboard : MonoBehaviour
 
     private void ocistiTextField()
     {
-        Text[] tekst = panel.GetComponentsInChildren<Text>();
+        Text[] tekst = panel.GetComponentsInChildren<Text>(true);
 
         for (int i = 0; i < tekst.Length - 1; i++)
         {
@@ -54,7 +54,7 @@ public class prikaziScoreboard : MonoBehaviour
         errorImage.SetActive(true);
         error.text = "Učitavanje sedmičnog ulova.";
         ocistiTextField();
-        Text[] tekst = panel.GetComponentsInChildren<Text>();
+        Text[] tekst = panel.GetComponentsInChildren<Text>(true);
 
 
         Prijenos prijenos = new Prijenos();
@@ -145,6 +145,8 @@ public class prikaziScoreboard : MonoBehaviour
                 tekst[11].text = "...   ";
                 int j = 3;
                 bool nastavi = true;
+                // poz is 1-based; from here it is the index of my row in node.
+                poz--;
 
                 for (int i = 6; i < node.Count; i++)
                 {
@@ -175,14 +177,14 @@ public class prikaziScoreboard : MonoBehaviour
                         
                         if (j == 0)
                         {
-                            tekst[i * 2].text = "<color=#AA1020><size=17>  " + (i + 1) + ". " + firstName + " " + lastName + "</size></color>";
+                            tekst[i * 2].text = "<color=#AA1020><size=17>  " + (poz + 1) + ". " + firstName + " " + lastName + "</size></color>";
                             tekst[i * 2 + 1].text = "<color=#AA1020><size=17>" + node[poz - j]["score"] + "  </size></color>";
                             nastavi = false;
                             j++;
                         }
                         else
                         {
-                            tekst[i * 2].text = "  " + (i + 1) + ". " + firstName + " " + lastName + "";
+                            tekst[i * 2].text = "  " + (poz - j + 1) + ". " + firstName + " " + lastName + "";
                             tekst[i * 2 + 1].text = node[poz - j]["score"] + "  ";
                             j--;
                         }
@@ -209,7 +211,7 @@ public class prikaziScoreboard : MonoBehaviour
                             lastName = node[poz + j]["lastName"];
                         }
 
-                        tekst[i * 2].text = "  " + (i + 1) + ". " + firstName + " " + lastName + "";
+                        tekst[i * 2].text = "  " + (poz + j + 1) + ". " + firstName + " " + lastName + "";
                         tekst[i * 2 + 1].text = node[poz + j]["score"] + "  ";
                         j++;
                     }
@@ -225,7 +227,7 @@ public class prikaziScoreboard : MonoBehaviour
         errorImage.SetActive(true);
         error.text = "Učitavanje dnevnog ulova.";
         ocistiTextField();
-        Text[] tekst = panel.GetComponentsInChildren<Text>();
+        Text[] tekst = panel.GetComponentsInChildren<Text>(true);
 
         Prijenos prijenos = new Prijenos();
         string result = prijenos.GetDailyScoreboard();
@@ -314,6 +316,8 @@ public class prikaziScoreboard : MonoBehaviour
                 tekst[11].text = "...   ";
                 int j = 3;
                 bool nastavi = true;
+                // poz is 1-based; from here it is the index of my row in node.
+                poz--;
 
                 for (int i = 6; i < node.Count; i++)
                 {
@@ -344,14 +348,14 @@ public class prikaziScoreboard : MonoBehaviour
                         
                         if (j == 0)
                         {
-                            tekst[i * 2].text = "<color=#FFFFFFFF><size=17><b>  " + (i + 1) + ". " + firstName + " " + lastName + "</b></size></color>";
+                            tekst[i * 2].text = "<color=#FFFFFFFF><size=17><b>  " + (poz + 1) + ". " + firstName + " " + lastName + "</b></size></color>";
                             tekst[i * 2 + 1].text = "<color=#FFFFFF><size=17><b>" + node[poz - j]["score"] + "  </b></size></color>";
                             nastavi = false;
                             j++;
                         }
                         else
                         {
-                            tekst[i * 2].text = "  " + (i + 1) + ". " + firstName + " " + lastName + "";
+                            tekst[i * 2].text = "  " + (poz - j + 1) + ". " + firstName + " " + lastName + "";
                             tekst[i * 2 + 1].text = node[poz - j]["score"] + "  ";
                             j--;
                         }
@@ -378,7 +382,7 @@ public class prikaziScoreboard : MonoBehaviour
                             lastName = node[poz + j]["lastName"];
                         }
 
-                        tekst[i * 2].text = "  " + (i + 1) + ". " + firstName + " " + lastName + "";
+                        tekst[i * 2].text = "  " + (poz + j + 1) + ". " + firstName + " " + lastName + "";
                         tekst[i * 2 + 1].text = node[poz + j]["score"] + "  ";
                         j++;
                     }
@@ -419,7 +423,7 @@ public class prikaziScoreboard : MonoBehaviour
         errorImage.SetActive(true);
         error.text = "Učitavanje all time ulova.";
         ocistiTextField();
-        Text[] tekst = panel.GetComponentsInChildren<Text>();
+        Text[] tekst = panel.GetComponentsInChildren<Text>(true);
         
         Prijenos prijenos = new Prijenos();
         string result = prijenos.GetAllTimeScoreboard();
@@ -506,6 +510,8 @@ public class prikaziScoreboard : MonoBehaviour
                 tekst[11].text = "...   ";
                 int j = 3;
                 bool nastavi = true;
+                // poz is 1-based; from here it is the index of my row in node.
+                poz--;
 
                 for (int i = 6; i < node.Count; i++)
                 {
@@ -537,14 +543,14 @@ public class prikaziScoreboard : MonoBehaviour
 
                         if (j == 0)
                         {
-                            tekst[i * 2].text = "<color=#FFFFFFFF><size=17><b>  " + (i + 1) + ". " + firstName + " " + lastName + "</b></size></color>";
+                            tekst[i * 2].text = "<color=#FFFFFFFF><size=17><b>  " + (poz + 1) + ". " + firstName + " " + lastName + "</b></size></color>";
                             tekst[i * 2 + 1].text = "<color=#FFFFFF><size=17><b>" + node[poz - j]["score"] + "  </b></size></color>";
                             nastavi = false;
                             j++;
                         }
                         else
                         {
-                            tekst[i * 2].text = "  " + (i + 1) + ". " + firstName +" "+ lastName + "";
+                            tekst[i * 2].text = "  " + (poz - j + 1) + ". " + firstName +" "+ lastName + "";
                             tekst[i * 2 + 1].text = node[poz - j]["score"] + "  ";
                             j--;
                         }
@@ -572,7 +578,7 @@ public class prikaziScoreboard : MonoBehaviour
                         }
                         
 
-                        tekst[i * 2].text = "  " + (i + 1) + ". " + firstName + " "+lastName+"";
+                        tekst[i * 2].text = "  " + (poz + j + 1) + ". " + firstName + " "+lastName+"";
                         tekst[i * 2 + 1].text = node[poz + j]["score"] + "  ";
                         j++;
                     }

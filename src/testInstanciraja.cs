@@ -25,9 +25,12 @@ public class testInstanciraja : MonoBehaviour
         // The item name comes from the "tamno" preference, but the material lookup uses the
         // literal name "tamno".
         Marker = Postavi(PlayerPrefs.GetString("tamno"));
+        if (Marker == null) {
+            yield break;
+        }
         Marker.GetComponent<MeshRenderer>().material = PostaviMat("tamno");
-        // Spawns within 4 units of this object's position.
-        Instantiate(Marker, Random.insideUnitSphere * 4 + transform.position, Marker.transform.rotation);
+        // The instance made by Postavi is placed within 4 units of this object's position.
+        Marker.transform.position = Random.insideUnitSphere * 4 + transform.position;
     }
 
     /// <summary>

@@ -53,11 +53,16 @@ public class CameraTests
         using var game = new Game().Run("wait 0.1", "load 3", "wait 0.05");
         PlayerPrefs.SetInt("markerID", 102);
         game.Run("touch 0 0");
-        Assert.Equal(2, Host.sceneIndex);
+        Assert.Equal(3, Host.sceneIndex);
         Assert.False(PlayerPrefs.HasKey("itemCollected"));
-        game.Run("load 3", "wait 0.05", "touch 540 960");
+        game.Run("touch 540 960");
         Assert.Equal(1, PlayerPrefs.GetInt("itemCollected"));
         Assert.DoesNotContain("\"id\":102", new Prijenos().GetMarkers(18.4131f, 43.8563f, 140));
+        // The camera scene opens on the points, before its own item has been placed.
+        game.Run("wait 0.1");
+        Assert.Equal(2, Host.sceneIndex);
+        Assert.True(Game.Shown("BodoviImage") && !Game.Shown("BackButton"));
+        Assert.DoesNotContain(game.Log, l => l.Contains("Exception"));
     }
 
     [Fact]

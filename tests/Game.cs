@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
@@ -26,6 +27,9 @@ public sealed class Game : IDisposable
         listener.Stop();
         server = GameServer.Start(Path.Combine(AppContext.BaseDirectory, "data", dataFile), port);
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+        // The device trusts the stand-in's certificate for scores.example, and no other unknown one.
+        ServicePointManager.ServerCertificateValidationCallback = (_, certificate, _, errors) => errors == SslPolicyErrors.None
+            || errors == SslPolicyErrors.RemoteCertificateChainErrors && certificate.GetCertHashString() == GameServer.Certificate.Thumbprint;
         Prijenos.selectedModelID = "3372";
         prikaziScoreboard.dnevniOtvoren = prikaziScoreboard.sedmicniOtvoren = prikaziScoreboard.ukupniOtvoren = false;
         Host.Output = Log.Add;
@@ -35,12 +39,14 @@ public sealed class Game : IDisposable
     // Started, bundles downloaded, on the map at the place of the default data's items.
     public static Game OnMap(string gps = AtPlace) => new Game().Run("wait 0.1", gps, "load 1", "wait 3");
 
-    // A copy of the default data, changed, beside it (the asset files are served from the data file's folder).
+    // A copy of the default data, changed, beside it (the asset files are served from the data file's folder, so a
+    // name in a folder of its own has none).
     public static string Variant(string name, Action<JsonNode> change)
     {
         string folder = Path.Combine(AppContext.BaseDirectory, "data");
         JsonNode data = JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "game.json")));
         change(data);
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(folder, name)));
         File.WriteAllText(Path.Combine(folder, name + ".json"), data.ToJsonString());
         return name + ".json";
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,7 +13,13 @@ public class MapTests
     [Fact]
     public void The_map_centres_on_the_player_and_puts_a_marker_on_each_nearby_item()
     {
+        // Where the device writes decimals with a comma, the query still carries the server's dots.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
         using var game = Game.OnMap();
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal((18.4131f, 43.8563f), (OnlineMaps.instance.position.x, OnlineMaps.instance.position.y));
         Assert.Equal("13 m.", Game.Text("NajbliziTrofej"));
         Assert.False(Game.Shown("LoadingCanvas"));
@@ -93,6 +100,9 @@ public class MapTests
         Vector3 after = Camera.main.transform.position;
         Assert.NotEqual(before.x, after.x);
         Assert.Equal(before.magnitude, after.magnitude, 2);
+        game.Run("drag 100 100 100 600");
+        Assert.InRange(System.Math.Abs(after.y - Camera.main.transform.position.y), 10, 100);
+        Assert.Equal(before.magnitude, Camera.main.transform.position.magnitude, 2);
         game.Run("key Escape");
         Assert.False(Host.quitRequested);
         PlayerPrefs.SetInt("activeScene", 1);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +56,32 @@ public class ScoreTests
         Assert.Equal("<color=#FFFFFF>Zatvori</color>", Game.Text("ZatvoriText"));
         game.Run("click Zatvori");
         Assert.False(Game.Shown("ScorePanel"));
+    }
+
+    [Theory]
+    [InlineData("DnevniPanel")]
+    [InlineData("SedmicniPanel")]
+    [InlineData("AllTimePanel")]
+    public void Ranked_eleventh_the_closed_panel_opens_on_the_top_five_and_my_row_among_its_true_ranks(string button)
+    {
+        // Players 2 to 11 score 25, I score 15, players 12 to 14 score 5: fourteen rows, mine the eleventh.
+        string data = Game.Variant("eleventh", d =>
+        {
+            for (int id = 3; id <= 14; id++)
+            {
+                d["players"].AsArray().Add(new JsonObject { ["id"] = id, ["facebookToken"] = "fb-" + id, ["firstName"] = "P" + id });
+                d["collections"].AsArray().Add(new JsonObject { ["player"] = id, ["item"] = id <= 11 ? 105 : 106, ["daysAgo"] = 0 });
+            }
+            d["collections"].AsArray().Add(new JsonObject { ["player"] = 1, ["item"] = 104, ["daysAgo"] = 0 });
+        });
+        using var game = new Game(dataFile: data).Run("load 1");
+        new Prijenos().GetMyScore();
+        game.Run("click " + button);
+        Assert.True(Game.Shown("ScorePanel"));
+        Assert.Equal(("  5. P6 null", "   ..."), (Game.Text("Ime4"), Game.Text("Ime5")));
+        Assert.Equal(("  8. P9 null", "  14. P14 null"), (Game.Text("Ime6"), Game.Text("Ime12")));
+        Assert.Matches("<size=17>.*  11. Amra Hodzic<", Game.Text("Ime9"));
+        Assert.Equal("  12. P12 null", Game.Text("Ime10"));
     }
 
     [Fact]

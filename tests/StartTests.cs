@@ -21,6 +21,17 @@ public class StartTests
     }
 
     [Fact]
+    public void Bundles_that_fail_to_download_leave_the_asset_lists_empty_and_loaded()
+    {
+        using var game = new Game(dataFile: Game.Variant("no-assets/game", d => { }));
+        game.Run("wait 0.2");
+        Assert.True(AssetManager.instance.ucitano && AssetManager.instance.ucitanoMat);
+        Assert.Empty(AssetManager.instance.listaItema);
+        Assert.Empty(AssetManager.instance.listaMateriala);
+        Assert.DoesNotContain(game.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
     public void An_empty_models_answer_keeps_the_selected_model_and_leaves_the_model_menu_empty()
     {
         using var game = new Game(dataFile: Game.Variant("no-models", d => d["models"] = new System.Text.Json.Nodes.JsonArray()));
@@ -36,6 +47,9 @@ public class StartTests
         using var game = new Game("fb-kenan");
         Assert.NotEmpty(PlayerPrefs.GetString("gameToken"));
         Assert.Equal(2, PlayerPrefs.GetInt("playerID"));
+        // The Prijenos that the engine builds with scene 0 has the stored token too.
+        Assert.Equal(PlayerPrefs.GetString("gameToken"), Host.Find("Prijenos").GetComponent<Prijenos>().GameToken);
+        Assert.DoesNotContain(game.Log, l => l.Contains("Exception"));
     }
 
     [Fact]
@@ -87,12 +101,15 @@ public class StartTests
     [Fact]
     public void The_spawn_test_places_the_named_item_with_the_dark_material_after_ten_seconds()
     {
-        using var game = new Game().Run("pref tamno trofej", "wait 0.1", "load 3", "wait 9.9");
-        Assert.False(Game.Shown("trofej(Clone)(Clone)"));
+        using var game = new Game().Run("wait 0.1", "load 3", "wait 10.1");
+        Assert.DoesNotContain(game.Log, l => l.Contains("Exception"));
+        game.Run("pref tamno trofej", "load 3", "wait 9.9");
+        Assert.False(Game.Shown("trofej(Clone)"));
         game.Run("wait 0.2");
-        GameObject item = Host.Find("trofej(Clone)(Clone)");
+        GameObject item = Host.Find("trofej(Clone)");
         Assert.InRange((item.transform.position - Host.Find("Spawner").transform.position).magnitude, 0, 4);
         Assert.Equal("tamno", item.GetComponent<MeshRenderer>().material.name);
+        Assert.False(Game.Shown("trofej(Clone)(Clone)"));
     }
 
     [Fact]

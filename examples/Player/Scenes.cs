@@ -61,9 +61,6 @@ public static class Scenes
             Text("Bodovi" + i, panel, "");
         }
         Button("Zatvori", panel, board.zatvoriPanel, "Zatvori");
-        Button("DnevniPanel", panel, board.otvoriDnevniPanel);
-        Button("SedmicniPanel", panel, board.otvoriSedmicniPanel);
-        Button("AllTimePanel", panel, board.otvoriAllTimePanel);
         Text("Naslov", panel, "");
         board.panel = panel.gameObject;
         board.errorImage = Image("ScoreError", canvas, false).gameObject;
@@ -71,6 +68,9 @@ public static class Scenes
         Transform donjiDio = Ui("DonjiDio", canvas);
         board.DonjiDio = donjiDio.gameObject;
         Button("TogglePanel", donjiDio, board.togglePanel, "Rezultati");
+        Button("DnevniPanel", donjiDio, board.otvoriDnevniPanel, "Dnevni ulov");
+        Button("SedmicniPanel", donjiDio, board.otvoriSedmicniPanel, "Sedmični ulov");
+        Button("AllTimePanel", donjiDio, board.otvoriAllTimePanel, "Ukupni ulov");
         Button("DnevnaLista", donjiDio, board.prikaziDnevnuRankListu, "Dnevna");
         Button("SedmicnaLista", donjiDio, board.prikaziSedmicnuRankListu, "Sedmična");
         Button("UkupnaLista", donjiDio, board.prikaziAllTimeRankListu, "Ukupna");

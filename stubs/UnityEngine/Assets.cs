@@ -67,7 +67,7 @@ namespace UnityEngine
         public Object[] LoadAllAssets() => assets;
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         private readonly byte[] bytes = new byte[0];
         private AssetBundle bundle;
@@ -93,6 +93,11 @@ namespace UnityEngine
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
+
+        // The download is already read into memory; there is nothing native to release.
+        public void Dispose()
+        {
+        }
 
         // Reads the picture's size from its PNG header.
         public void LoadImageIntoTexture(Texture2D texture)

@@ -4,6 +4,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -68,7 +70,12 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            var c = (Component)Activator.CreateInstance(type);
+            // The engine runs the constructor, where most of its API throws; the component is made all the same.
+            var c = (Component)RuntimeHelpers.GetUninitializedObject(type);
+            Host.constructing++;
+            try { type.GetConstructor(Type.EmptyTypes).Invoke(c, null); }
+            catch (TargetInvocationException e) { Host.LogException(e.InnerException); }
+            finally { Host.constructing--; }
             c.gameObject = this;
             foreach (var f in type.GetFields().Where(f => f.GetValue(c) == null))
             {
@@ -81,7 +88,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public T[] GetComponentsInChildren<T>() => transform.Tree().Where(t => t.gameObject.activeInHierarchy)
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.Tree().Where(t => includeInactive || t.gameObject.activeInHierarchy)
             .SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
     }
 
@@ -91,7 +98,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -117,6 +124,7 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 right => rotation * new Vector3(1, 0, 0);
         public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
         public Vector3 position

@@ -24,15 +24,23 @@ namespace UnityEngine
         }
     }
 
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
+    }
+
     public static class PlayerPrefs
     {
         internal static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
-        public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => prefs.Remove(key);
-        public static void SetInt(string key, int value) => prefs[key] = value;
-        public static void SetString(string key, string value) => prefs[key] = value;
-        public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+        public static bool HasKey(string key) => Prefs(nameof(HasKey)).ContainsKey(key);
+        public static void DeleteKey(string key) => Prefs(nameof(DeleteKey)).Remove(key);
+        public static void SetInt(string key, int value) => Prefs(nameof(SetInt))[key] = value;
+        public static void SetString(string key, string value) => Prefs(nameof(SetString))[key] = value;
+        public static int GetInt(string key, int defaultValue = 0) => Prefs(nameof(GetInt)).TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Prefs(nameof(GetString)).TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+
+        private static Dictionary<string, object> Prefs(string method) => Host.constructing == 0 ? prefs : throw new UnityException(method
+            + " is not allowed to be called from a MonoBehaviour constructor (or instance field initializer), call it in Awake or Start instead.");
     }
 
     public static class Time

@@ -26,7 +26,7 @@ namespace UnityEngine
         public static double time;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static int building;
+        internal static int building, constructing;
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Object> toDestroy = new List<Object>();
         private static int? pendingScene;
